@@ -8,11 +8,12 @@ public class SmoothFollowFp : MonoBehaviour
 
     private void Start()
     {
-        // Offset is captured once at Start but is never applied.
+        // Offset is captured once at Start and kept from then on.
         _offset = transform.position - target.position;
     }
 
     private void Update()
     {
+        transform.position = target.position + _offset;
     }
 }
