@@ -160,8 +160,14 @@ public class Level
     {
         Console.WriteLine($"time {Time.time:F2}{(Pauser.IsPaused ? ", paused" : "")}");
         if (Player != null)
+        {
             Console.WriteLine($"player at {Player.transform.position}, keys {Player.GetComponent<PlayerKeys>().Keys}, " +
                 $"shield {Player.GetComponent<PlayerShield>().ShieldStatus}");
+            // What the views show and no line prints: the cameras, the flicker, the reactors' glow.
+            Console.WriteLine($"cameras at {MainCamera.transform.position} and {FpCamera.transform.position}, " +
+                $"flicker {Flicker.GetComponent<Light>().intensity:F2}, reactors " + string.Join(" and ",
+                    Consoles.Select(c => c.TheReactor.GetComponent<Renderer>().material.GetColor("_EmissionColor"))));
+        }
         if (Dialog.TextField.activeInHierarchy)
             Console.WriteLine("dialog: " + Dialog.TmpObject.GetComponent<TextMeshProUGUI>().text);
         foreach (var robot in GameObject.FindGameObjectsWithTag("Hexapod"))
