@@ -32,22 +32,22 @@ public class Level
 
     private Level Fill()
     {
-        var player = Player = Make("Player", 0, 0, 0.5f);
-        player.tag = "Player";
-        player.AddComponent<PlayerKeys>();
-        var shield = player.AddComponent<PlayerShield>();
-        shield.Shield = Make("Shield", 0, 0, 1.2f, parent: player);
+        Player = Make("Player", 0, 0, 0.5f);
+        Player.tag = "Player";
+        Player.AddComponent<PlayerKeys>();
+        var shield = Player.AddComponent<PlayerShield>();
+        shield.Shield = Make("Shield", 0, 0, 1.2f, parent: Player);
         shield.Shield.tag = "Shield";
         shield.Shield.SetActive(false);
-        player.AddComponent<PlayerCombat>();
+        Player.AddComponent<PlayerCombat>();
         MainCamera = Make("Main Camera", 0, 0);
         MainCamera.tag = "MainCamera";
         MainCamera.AddComponent<Camera>();
-        MainCamera.AddComponent<SmoothFollow>().target = player.transform;
-        FpCamera = Make("FP Camera", 0, 0.3f);
+        MainCamera.AddComponent<SmoothFollow>().target = Player.transform;
+        FpCamera = Make("FP Camera", 0, 0);
         FpCamera.transform.position = new Vector3(0, 1.6f, 0.3f);
         FpCamera.AddComponent<Camera>();
-        FpCamera.AddComponent<SmoothFollowFp>().target = player.transform;
+        FpCamera.AddComponent<SmoothFollowFp>().target = Player.transform;
 
         var ui = Make("UIPackage", 0, 0);
         Dialog = AddDialog(Make("TextDialogCanvas", 0, 0, parent: ui));
