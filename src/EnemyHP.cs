@@ -52,11 +52,11 @@ public class EnemyHP : MonoBehaviour
     {
         // Turns off every AI part before the knockback so nothing drives the agent again.
         transform.Find("Point Light").gameObject.SetActive(false);
-        var circle = GetComponent<EnemyAggro>().circle;
+        var ag = GetComponent<EnemyAggro>();
+        var circle = ag != null ? ag.circle : null;
         var ea = GetComponent<EnemyAttack>();
         var ep = GetComponent<EnemyPatrol>();
         var ei = GetComponent<EnemyIdle>();
-        var ag = GetComponent<EnemyAggro>();
         if (ea != null)
             ea.enabled = false;
         if (ep != null)

@@ -194,6 +194,19 @@ public class JobTests : LevelTest
 
         Press("mouse 0");
         Assert.Equal(2, body.impulses.Count);
+
+        // A robot with no aggro part dies all the same.
+        var drone = new GameObject("Drone");
+        new GameObject("Point Light").transform.parent = drone.transform;
+        drone.AddComponent<Rigidbody>();
+        drone.AddComponent<Animator>();
+        var agent = drone.AddComponent<NavMeshAgent>();
+        var hp = drone.AddComponent<EnemyHP>();
+        hp.RobotType = new DefaultRobotType();
+        Level.Wait(0.02f);
+        hp.SetHp(0);
+        Level.Wait(0.1f);
+        Assert.False(agent.enabled);
     }
 
     [Fact]
