@@ -15,7 +15,7 @@ public class EnemyHP : MonoBehaviour
     private int _enemyHp;
     private bool _dead;
 
-    private Vector3 _hitDir;
+    private Vector3 _hitOrigin;
     private const float _speedMultiplier = 12.0f;
     private const float _rotationMultiplier = 5.0f;
     private Rigidbody _rigidbody;
@@ -39,7 +39,7 @@ public class EnemyHP : MonoBehaviour
         var pos = this.transform.position;
         pos.y += 1;
         transform.position = pos;
-        Vector3 dir = (this.transform.position - _hitDir).normalized;
+        Vector3 dir = (this.transform.position - _hitOrigin).normalized;
         dir *= _speedMultiplier;
         dir.y = 0.1f;
         _rigidbody.AddTorque(Random.Range(-_rotationMultiplier, _rotationMultiplier),
@@ -91,11 +91,11 @@ public class EnemyHP : MonoBehaviour
     }
 
 
-    public void RemoveHp(int hp, Vector3 initial)
+    public void RemoveHp(int hp, Vector3 origin)
     {
         AudioSource.PlayClipAtPoint(SoundHit, transform.position);
         _enemyHp -= hp;
-        _hitDir = initial;
+        _hitOrigin = origin;
         // Hits on a dead robot keep knocking the wreck around.
         if (_dead)
             ApplyKnockBack();
