@@ -82,8 +82,7 @@ public class EnemyAttack : MonoBehaviour
             var enemyAttack = go.GetComponent<EnemyAttack>();
             if(enemyAggro == null || enemyAttack == null)
                 continue;
-            var r = enemyAggro.Radius;
-            if(!(Vector3.Distance(go.transform.position, transform.position) < r))
+            if(!(Vector3.Distance(go.transform.position, transform.position) < enemyAggro.Radius))
                 continue;
             if(enemyAttack.RobotType.DoesSwarm())
                 enemyAttack.StartAttack();
