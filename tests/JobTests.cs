@@ -7,12 +7,12 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// One test a job of jobs.md, J1 to J16.
+/// One test a job of the level.
 /// </summary>
 public class JobTests : LevelTest
 {
     [Fact]
-    public void J1_OpenDoorOpensForThePlayerOnlyAndClosesAfterThreeSeconds()
+    public void OpenDoorOpensForThePlayerOnlyAndClosesAfterThreeSeconds()
     {
         var door = Level.OpenDoor;
         var animator = door.GetComponentInChildren<Animator>();
@@ -32,7 +32,7 @@ public class JobTests : LevelTest
     }
 
     [Fact]
-    public void J2_KeyIsPickedUpAndSpentOnTheLockedDoor()
+    public void KeyIsPickedUpAndSpentOnTheLockedDoor()
     {
         var keys = Level.Player.GetComponent<PlayerKeys>();
         var animator = Level.LockedDoor.GetComponentInChildren<Animator>();
@@ -50,7 +50,7 @@ public class JobTests : LevelTest
     }
 
     [Fact]
-    public void J3_ReactorConsolesUnlockTheControlledDoor()
+    public void ReactorConsolesUnlockTheControlledDoor()
     {
         var door = Level.ControlledDoor;
         var animator = door.GetComponentInChildren<Animator>();
@@ -73,7 +73,7 @@ public class JobTests : LevelTest
     }
 
     [Fact]
-    public void J4_ConsoleTypesItsTextPausedUntilSpaceAndShowsOnce()
+    public void ConsoleTypesItsTextPausedUntilSpaceAndShowsOnce()
     {
         Go(0, 4, 0.5f);
         Assert.True(Level.Dialog.TextField.activeSelf);
@@ -93,7 +93,7 @@ public class JobTests : LevelTest
     }
 
     [Fact]
-    public void J5_AmbushOpensItsDoorAndWakesItsRobots()
+    public void AmbushOpensItsDoorAndWakesItsRobots()
     {
         Go(0, 44);
         Assert.Contains("Open", Level.Ambush.TheDoor.GetComponentInChildren<Animator>().triggers);
@@ -101,7 +101,7 @@ public class JobTests : LevelTest
     }
 
     [Fact]
-    public void J6_IdleRobotWalksNearItsStartAndWaits()
+    public void IdleRobotWalksNearItsStartAndWaits()
     {
         var robot = Level.IdleRobot.transform;
         var start = robot.position;
@@ -124,7 +124,7 @@ public class JobTests : LevelTest
     }
 
     [Fact]
-    public void J7_PatrolRobotWalksItsWaypointsInOrderWaitingAndLoops()
+    public void PatrolRobotWalksItsWaypointsInOrderWaitingAndLoops()
     {
         var robot = Level.PatrolRobot.transform;
         var visits = new List<int>();
@@ -139,7 +139,7 @@ public class JobTests : LevelTest
     }
 
     [Fact]
-    public void J8_RobotSpotsThePlayerOnceWithinItsRadius()
+    public void RobotSpotsThePlayerOnceWithinItsRadius()
     {
         var robot = Level.IdleRobot;
         var circle = robot.GetComponent<EnemyAggro>().circle;
@@ -156,7 +156,7 @@ public class JobTests : LevelTest
     }
 
     [Fact]
-    public void J9_RobotChasesAndWakesSwarmAndTouchingFails()
+    public void RobotChasesAndWakesSwarmAndTouchingFails()
     {
         var (first, second) = (Level.AmbushRobots[0], Level.AmbushRobots[1]);
         Go(-3, 45, 0.02f);
@@ -174,7 +174,7 @@ public class JobTests : LevelTest
     }
 
     [Fact]
-    public void J10_ShotsHurtAndKillARobotAndKnockItsWreck()
+    public void ShotsHurtAndKillARobotAndKnockItsWreck()
     {
         var robot = Level.AmbushRobots[0];
         var body = robot.GetComponent<Rigidbody>();
@@ -210,7 +210,7 @@ public class JobTests : LevelTest
     }
 
     [Fact]
-    public void J11_SpawnerSendsSlowedRobotsOnItsRhythm()
+    public void SpawnerSendsSlowedRobotsOnItsRhythm()
     {
         IEnumerable<GameObject> Spawned() => GameObject.FindGameObjectsWithTag("Hexapod").Where(r => r.name.EndsWith("(Clone)"));
         Go(0, 56);
@@ -227,7 +227,7 @@ public class JobTests : LevelTest
     }
 
     [Fact]
-    public void J12_FinishShowsTheWinMenuPaused()
+    public void FinishShowsTheWinMenuPaused()
     {
         Go(0, 70);
         Assert.Equal(1, Printed("Sound FinishSound"));
@@ -236,7 +236,7 @@ public class JobTests : LevelTest
     }
 
     [Fact]
-    public void J13_FailMenuPausesAndLoadsTheMenu()
+    public void FailMenuPausesAndLoadsTheMenu()
     {
         Level.FailMenu.Fail();
         Assert.Equal(1, Printed($"Sound FailSound at {Level.MainCamera.transform.position}"));
@@ -250,7 +250,7 @@ public class JobTests : LevelTest
     }
 
     [Fact]
-    public void J14_EndTitlesFadeOutOnceClosedAndLoadTheMenu()
+    public void EndTitlesFadeOutOnceClosedAndLoadTheMenu()
     {
         Host.Reset();
         Level = Level.BuildTitles();
@@ -270,7 +270,7 @@ public class JobTests : LevelTest
     }
 
     [Fact]
-    public void J15_LightFlickersAroundItsStartIntensity()
+    public void LightFlickersAroundItsStartIntensity()
     {
         var light = Level.Flicker.GetComponent<Light>();
         var seen = new HashSet<float>();
@@ -284,7 +284,7 @@ public class JobTests : LevelTest
     }
 
     [Fact]
-    public void J16_CamerasFollowThePlayer()
+    public void CamerasFollowThePlayer()
     {
         var top = Level.MainCamera.transform;
         Assert.Equal(new Vector3(0, 10.8f, -3.6f), top.position);
